@@ -10,18 +10,18 @@ namespace AuroraMelsecNet
         #region APIImportFunctions
 
         [DllImport("MDFUNC32.DLL", CharSet = CharSet.Ansi, ExactSpelling = true, SetLastError = true)]
-        private static extern short mdOpen(short chan, short mode, ref long path);
+        private static extern short mdOpen(short chan, short mode, ref int path);
 
         [DllImport("MDFUNC32.DLL", CharSet = CharSet.Ansi, ExactSpelling = true, SetLastError = true)]
-        private static extern short mdClose(long path);
+        private static extern short mdClose(int path);
 
         [DllImport("MDFUNC32.DLL", CharSet = CharSet.Ansi, ExactSpelling = true, SetLastError = true)]
-        private static extern short mdSend(long path, short stno, short devtyp, short devno, ref short size, ref short data);
+        private static extern short mdSend(int path, short stno, short devtyp, short devno, ref short size, ref short data);
 
         [DllImport("MDFUNC32.DLL", CharSet = CharSet.Ansi, ExactSpelling = true, SetLastError = true)]
-        private static extern short mdReceive(long path, short stno, short devtyp, short devno, ref short size, ref short data);
+        private static extern short mdReceive(int path, short stno, short devtyp, short devno, ref short size, ref short data);
         #endregion
-        private long _pathForOpenedLine;
+        private int _pathForOpenedLine;
 
         private short _channelNo;
         private short _mode;

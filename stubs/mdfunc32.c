@@ -14,11 +14,11 @@ enum { OK, NO_BOARD, NO_FREE_PATH, PATH_NOT_OPEN, OUT_OF_RANGE };
 static char open_paths[PATHS + 1];
 static int16_t memory[STATIONS][DEVTYPES][WORDS];
 
-int16_t mdOpen(int16_t chan, int16_t mode, int64_t *path)
+int16_t mdOpen(int16_t chan, int16_t mode, int32_t *path)
 {
     if (chan != BOARD_CHANNEL)
         return NO_BOARD;
-    for (int64_t p = 1; p <= PATHS; p++)
+    for (int32_t p = 1; p <= PATHS; p++)
         if (!open_paths[p])
         {
             open_paths[p] = 1;
@@ -28,12 +28,12 @@ int16_t mdOpen(int16_t chan, int16_t mode, int64_t *path)
     return NO_FREE_PATH;
 }
 
-static int is_open(int64_t path)
+static int is_open(int32_t path)
 {
     return path >= 1 && path <= PATHS && open_paths[path];
 }
 
-int16_t mdClose(int64_t path)
+int16_t mdClose(int32_t path)
 {
     if (!is_open(path))
         return PATH_NOT_OPEN;
@@ -42,7 +42,7 @@ int16_t mdClose(int64_t path)
 }
 
 /* Copies size bytes between data and the memory of station stno, device type devtyp, from word devno on. */
-static int16_t transfer(int64_t path, int16_t stno, int16_t devtyp, int16_t devno, int16_t size, int16_t *data, int send)
+static int16_t transfer(int32_t path, int16_t stno, int16_t devtyp, int16_t devno, int16_t size, int16_t *data, int send)
 {
     if (!is_open(path))
         return PATH_NOT_OPEN;
@@ -54,12 +54,12 @@ static int16_t transfer(int64_t path, int16_t stno, int16_t devtyp, int16_t devn
     return OK;
 }
 
-int16_t mdSend(int64_t path, int16_t stno, int16_t devtyp, int16_t devno, int16_t *size, int16_t *data)
+int16_t mdSend(int32_t path, int16_t stno, int16_t devtyp, int16_t devno, int16_t *size, int16_t *data)
 {
     return transfer(path, stno, devtyp, devno, *size, data, 1);
 }
 
-int16_t mdReceive(int64_t path, int16_t stno, int16_t devtyp, int16_t devno, int16_t *size, int16_t *data)
+int16_t mdReceive(int32_t path, int16_t stno, int16_t devtyp, int16_t devno, int16_t *size, int16_t *data)
 {
     return transfer(path, stno, devtyp, devno, *size, data, 0);
 }
