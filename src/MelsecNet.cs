@@ -58,14 +58,14 @@ namespace AuroraMelsecNet
                     short retgen1 = mdClose(_pathForOpenedLine);
                     // The flag stays true only when the close fails, so a failed close still reads
                     // as connected.
-                    IsConnected = retgen1 != _success ? true : false;
+                    IsConnected = retgen1 != _success;
                     Log.I($"mdClose: 0x{retgen1:x8} [Hex]", "OpenToPLC");
                 }
 
                 // mdOpen writes the new path into the field; Send and Receive use whatever path it
                 // holds.
                 short retgen = mdOpen(_channelNo, _mode, ref _pathForOpenedLine);
-                IsConnected = retgen == _success ? true : false;
+                IsConnected = retgen == _success;
                 Log.I($"mdOpen: 0x{retgen:x8} [Hex]", "OpenToPLC");
                 if (!IsConnected)
                 {
@@ -87,7 +87,7 @@ namespace AuroraMelsecNet
             {
                 short retgen = mdClose(_pathForOpenedLine);
                 // Returns true only when mdClose reported zero; on failure the flag stays true.
-                IsConnected = retgen != _success ? true : false;
+                IsConnected = retgen != _success;
                 Log.I($"mdClose: 0x{retgen:x8} [Hex]", "CloseToPLC");
             }
             catch (Exception ex)
@@ -106,13 +106,13 @@ namespace AuroraMelsecNet
         public override bool ReceiveFromPLC(short devType, short startDevNo, ref short readByteSize, ref short readData)
         {
             short retgen = mdReceive(_pathForOpenedLine, _stationNo, devType, startDevNo, ref readByteSize, ref readData);
-            return retgen == _success ? true : false;
+            return retgen == _success;
         }
 
         public override bool SendToPLC(short devType, short startDevNo, ref short writtenByteSize, ref short writtenData)
         {
             short retgen = mdSend(_pathForOpenedLine, _stationNo, devType, startDevNo, ref writtenByteSize, ref writtenData);
-            return retgen == _success ? true : false;
+            return retgen == _success;
         }
     }
 }
